@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlayerGUI : MonoBehaviour {
+
+	public UILabel name;
+	public UILabel xps;
+
+}
