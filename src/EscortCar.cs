@@ -96,7 +96,7 @@ public class EscortCar : MonoBehaviour {
 			{
 				near_player = true;
 			}
-			if(main.vController.vehicleSpeed >= 25 && dist < 15)
+			else if(main.vController.vehicleSpeed >= 25 && dist < 15)
 			{
 				near_player = false;
 				// When the player is close and fast, the cap matches the player's speed so this

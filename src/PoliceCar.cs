@@ -121,7 +121,7 @@ public class PoliceCar : MonoBehaviour {
 				Vector3 relativeVector = transform.InverseTransformPoint(player.position.x, transform.position.y, player.position.z);
 				carController.steerVal = relativeVector.x / relativeVector.magnitude;
 			}
-			if(main.vController.vehicleSpeed >= 25 && dist < 15)
+			else if(main.vController.vehicleSpeed >= 25 && dist < 15)
 			{
 				near_player = false;
 				// A close, fast player sets the cap to the player's speed so this car keeps pace.

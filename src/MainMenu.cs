@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MainMenu : MonoBehaviour {
+
+	void Start () {
+		// MapChooser opens on its first map, so the chosen map starts there too.
+		Level.map = 0;
+	}
+
+	public static void StartGame () {
+		Level.loadGame = 1;
+		Application.LoadLevel("LoadGameplay");
+	}
+}
