@@ -54,7 +54,9 @@ public class MainGameplay : MonoBehaviour {
 	private int tutorial_page;
 
 	void Start () {
+		// The pause menu's way out to the main menu leaves the time stopped.
 		paused = false;
+		Time.timeScale = 1;
 		InputController.RestartPressed();
 
 		for(int i=0; i<routes.Length; i++)

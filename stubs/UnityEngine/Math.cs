@@ -217,7 +217,7 @@ namespace UnityEngine
 			if (d > 180) d -= 360;
 			return a + d * Clamp01(t);
 		}
-		public static float MoveTowards(float cur, float target, float maxDelta) => MathF.Abs(target - cur) <= maxDelta ? target : cur + MathF.Sign(target - cur) * maxDelta;
+		public static float MoveTowards(float cur, float target, float maxDelta) => MathF.Abs(target - cur) <= maxDelta ? target : cur + Sign(target - cur) * maxDelta;
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
 		public static float Sqrt(float f) => MathF.Sqrt(f);
 		public static float Sin(float f) => MathF.Sin(f);
