@@ -67,12 +67,8 @@ static class Levels
 		Button("btn_bus_prev", g, () => garage.ChangeVehicle(false));
 		garage.btn_select = Button("btn_select", g, garage.SelectVehicle);
 		garage.btn_share_unlock = Off(Button("btn_share_unlock", g, garage.FbSharedToUnlock));
-		// The store, outside this code, sells the bus shown; then the garage refreshes.
-		garage.btn_purchase = Off(Button("btn_purchase", g, () =>
-		{
-			Level.SetPurchasedVehicle(garage.currVehicle, 1);
-			garage.UpdateGUIPurchasedVehicle();
-		}));
+		// Stand-in for the store, outside this code: it always answers unpaid, so nothing is bought.
+		garage.btn_purchase = Off(Button("btn_purchase", g, () => Debug.Log("store: not paid")));
 
 		Options opt = Obj("Options").AddComponent<Options>();
 		GameObject o = opt.gameObject;
