@@ -93,6 +93,7 @@ public class CameraControl : MonoBehaviour {
 
 			m_scrMouseOrbit.enabled = false;
 			m_camInt.enabled = false;
+			m_camFixed.enabled = false;
 			transform.position = pos.position;
 			transform.rotation = pos.rotation;
 		}	
