@@ -148,7 +148,8 @@ static class Levels
 
 		// The railway crossing, the track along x; the bus reaching dont_cross starts it.
 		GameObject rail = Obj("CaleFerata", null, 0, 0, 200);
-		Box(rail, 16, 6, 6, true);
+		// Its own trigger lies down the track past the road: a train reaching it has cleared the road.
+		Box(rail, 16, 6, 6, true).center = new Vector3(45, 3, 0);
 		CaleFerata cf = rail.AddComponent<CaleFerata>();
 		cf.dont_cross0 = Trigger("dont_cross0", rail, P(-2, -8), 8, 2, "caleferata_go").collider;
 		cf.dont_cross1 = Trigger("dont_cross1", rail, P(-2, 8), 8, 2, "caleferata_go").collider;

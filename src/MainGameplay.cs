@@ -173,8 +173,10 @@ public class MainGameplay : MonoBehaviour {
 			Level.SetRoutesInfo(Level.map, Level.route, 2);
 			if(routes[Level.route].last_route_on_map)
 			{
-				// The next-level button adds one to the route, so the next map starts at route 0.
-				Level.map++;
+				// The next-level button adds one to the route, so it starts the next map at route 0, or
+				// this map again after the last one.
+				if(Application.CanStreamedLevelBeLoaded("Map" + (Level.map + 1)))
+					Level.map++;
 				Level.route = -1;
 			}
 			if(Level.GetRoutesInfo(Level.map, Level.route + 1) == 0)

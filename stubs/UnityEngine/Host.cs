@@ -51,6 +51,7 @@ namespace UnityEngine
 		}
 
 		public static void RegisterLevel(string name, Action build) => levels[name] = build;
+		internal static bool HasLevel(string name) => levels.ContainsKey(name);
 		public static void RegisterResource(string path, Object asset) => resources[path] = asset;
 
 		// GameObjects made inside build are assets: not in the scene, never updated or awoken.

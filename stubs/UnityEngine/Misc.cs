@@ -131,7 +131,7 @@ namespace UnityEngine
 		// A host-registered asset, else a text file under the output folder Resources/ as a TextAsset.
 		public static Object Load(string path)
 		{
-			if (Host.resources.TryGetValue(path, out var o)) return o;
+			if (Host.resources.TryGetValue(path, out var o) && o != null) return o;
 			string full = Path.Combine(AppContext.BaseDirectory, "Resources", path), dir = Path.GetDirectoryName(full);
 			if (!Directory.Exists(dir)) return null;
 			foreach (string f in Directory.GetFiles(dir, Path.GetFileName(full) + ".*"))
@@ -144,6 +144,7 @@ namespace UnityEngine
 	{
 		public static string loadedLevelName { get; internal set; } = "";
 		public static bool isLoadingLevel => false;
+		public static bool CanStreamedLevelBeLoaded(string name) => Host.HasLevel(name);
 		public static void LoadLevel(string name) => Host.loads.Add((name, false));
 		public static void LoadLevelAdditive(string name) => Host.loads.Add((name, true));
 		public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
