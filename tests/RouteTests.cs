@@ -249,6 +249,17 @@ public class RouteTests
 		}
 	}
 
+	[Fact]
+	public void ALowEndDeviceDropsTheTrafficCarsShadows()
+	{
+		Game.Start();
+		SystemInfo.systemMemorySize = 512;
+		Do("tap route_0_0", "wait 0.2");
+		Assert.NotEmpty(Cars());
+		foreach (Transform c in Cars())
+			Assert.Null(c.Find("shadow"));
+	}
+
 	static MainGameplay At(float z, int map = 0, int route = 0)
 	{
 		MainGameplay g = Drive(map, route);
