@@ -38,8 +38,7 @@ public class Vehicle : MonoBehaviour {
 
 	private BusStop bus_stop;
 	private BusStop served_stop;
-	[HideInInspector]
-	public int riders;
+	private int riders;
 	private int boarding;
 	private int seated;
 	private int stop_xp;

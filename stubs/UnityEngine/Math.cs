@@ -139,18 +139,6 @@ namespace UnityEngine
 		}
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).Norm();
-		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => Lerp(a, b, t);
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = MathF.Min(MathF.Abs(Dot(a, b)), 1);
-			return d > 1 - 1e-6f ? 0 : 2 * MathF.Acos(d) * Mathf.Rad2Deg;
-		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -206,11 +194,6 @@ namespace UnityEngine
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float Repeat(float t, float len) => Clamp(t - MathF.Floor(t / len) * len, 0, len);
-		public static float DeltaAngle(float cur, float target)
-		{
-			float d = Repeat(target - cur, 360);
-			return d > 180 ? d - 360 : d;
-		}
 		public static float LerpAngle(float a, float b, float t)
 		{
 			float d = Repeat(b - a, 360);
@@ -219,14 +202,7 @@ namespace UnityEngine
 		}
 		public static float MoveTowards(float cur, float target, float maxDelta) => MathF.Abs(target - cur) <= maxDelta ? target : cur + Sign(target - cur) * maxDelta;
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
-		public static float Sqrt(float f) => MathF.Sqrt(f);
-		public static float Sin(float f) => MathF.Sin(f);
-		public static float Cos(float f) => MathF.Cos(f);
-		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-		public static float Asin(float f) => MathF.Asin(f);
-		public static float Acos(float f) => MathF.Acos(f);
 		public static float Round(float f) => MathF.Round(f);
-		public static float Floor(float f) => MathF.Floor(f);
 		public static bool Approximately(float a, float b) => MathF.Abs(b - a) < Max(1e-6f * Max(MathF.Abs(a), MathF.Abs(b)), Epsilon * 8);
 	}
 
