@@ -89,12 +89,14 @@ public static class Game
 					+ "; sensitivity " + N(Level.GetSensitivity()) + "; language " + Localization.language);
 				return;
 			case "multiplayer 1":
-				// What the online lobby, outside this code, does: a room joined for a multiplayer game.
+				// What the online lobby, outside this code, does before a game: a room joined for a multiplayer game.
+				if (Host.FindAny("MainGameplay") != null)
+				{
+					Console.WriteLine("multiplayer: join from the menu");
+					return;
+				}
 				Level.multiplayer = 1;
 				GoogleGPGS.Instance().room = "room1";
-				go = Host.FindAny("MainGameplay");
-				if (go != null)
-					go.GetComponent<MainGameplay>().mp_room_id = "room1";
 				Console.WriteLine("multiplayer: joined room room1");
 				return;
 			case "quit 1":
@@ -140,8 +142,12 @@ public static class Game
 				return;
 			case "hold":
 			case "release":
-				if ((go = Find(rest, true)) != null)
-					go.SendMessage("OnPress", w[0] == "hold");
+				if ((go = Find(rest, true)) == null)
+					return;
+				go.SendMessage("OnPress", w[0] == "hold");
+				// A press and a later release never fall in one frame.
+				if (w[0] == "hold")
+					Frames(1);
 				return;
 			case "slide":
 				if (!num || name == "")
@@ -165,6 +171,8 @@ public static class Game
 				UIPopupList list = go.GetComponent<UIPopupList>();
 				if (list == null)
 					Console.WriteLine(name + " has no UIPopupList");
+				else if (!list.items.Contains(w[w.Length - 1]))
+					Console.WriteLine(name + " offers no " + w[w.Length - 1]);
 				else
 					list.value = w[w.Length - 1];
 				return;

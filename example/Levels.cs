@@ -109,6 +109,9 @@ static class Levels
 	{
 		// First, so that its Start hides the routes not played before theirs runs.
 		MainGameplay main = Obj("MainGameplay").AddComponent<MainGameplay>();
+		// What the network side hands a multiplayer game: the joined room.
+		if (Level.multiplayer == 1)
+			main.mp_room_id = GoogleGPGS.Instance().room;
 		main.routes = new Route[3];
 		for (int r = 0; r < 3; r++)
 		{
@@ -137,9 +140,10 @@ static class Levels
 		// Loop 0's cars blink before turning left into the main road behind the start.
 		Trigger("blink_left", c, P(-14, -40), 3, 4, "traffic_blinkL");
 		Trigger("blink_stop", c, P(0, -26), 4, 3, "traffic_blinkStop");
-		Lane lane = Obj("lane", c).AddComponent<Lane>();
-		Trigger("lane_check_start", c, P(70, 102), 3, 8, "start_lane_check").AddComponent<CheckLane>().lane = lane;
-		Trigger("lane_check_end", c, P(40, 102), 3, 8, "lane_check");
+		// The bus's lane through the crossing; a cross-street car waits just before it while the bus is in it.
+		Lane lane = Trigger("lane", c, P(0, 102), 4, 20, "Untagged").AddComponent<Lane>();
+		Trigger("lane_check_start", c, P(20, 102), 3, 8, "start_lane_check").AddComponent<CheckLane>().lane = lane;
+		Trigger("lane_check_end", c, P(14, 102), 3, 8, "lane_check");
 		Trigger("crosswalk", c, P(-70, 102), 2, 8, "traffic_stop_trecere");
 
 		// The traffic lights: part 0 holds the main road, part 1 the cross street.

@@ -282,7 +282,7 @@ public class InputController : MonoBehaviour {
 		}
 
 		//Pause menu - main menu
-		else if(pause_btn_mainmenu && !isDown) {
+		else if(pause_btn_mainmenu) {
 			//Add xp only if multiplayer
 			if(Level.multiplayer == 1) {
 				Level.SetTotalXP(Level.GetTotalXP() + main.xp_points);
@@ -332,7 +332,7 @@ public class InputController : MonoBehaviour {
 		}
 
 		//WF - next level btn
-		else if(wf_btn_nextlevel && !isDown) {
+		else if(wf_btn_nextlevel) {
 			Level.route++;
 			Level.loadGame = 1;
 			Application.LoadLevel("LoadGameplay");

@@ -107,6 +107,9 @@ public class MainGameplay : MonoBehaviour {
 	}
 
 	public void Pause (bool p) {
+		// An ended run keeps its win or fail panel; the pause menu's restart would replay a moved-on route.
+		if(p && win_or_fail)
+			return;
 		paused = p;
 		pause_menu.SetActive(p);
 		Time.timeScale = p ? 0 : 1;

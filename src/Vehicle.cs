@@ -89,9 +89,13 @@ public class Vehicle : MonoBehaviour {
 		mirrors.SetActive(on);
 	}
 
+	/// <summary>
+	/// The rain shows only on a rainy route.
+	/// </summary>
 	public void SwitchRain(bool on)
 	{
-		rain.SetActive(on);
+		Route.Weather weather = main.routes[Level.route].weather;
+		rain.SetActive(on && (weather == Route.Weather.day_rainy || weather == Route.Weather.night_rainy));
 	}
 
 	public void BusDoors()
@@ -158,9 +162,14 @@ public class Vehicle : MonoBehaviour {
 	void OnTriggerEnter(Collider other)
 	{
 		BusStop stop = other.GetComponent<BusStop>();
+		Lane lane = other.GetComponent<Lane>();
 		if(stop != null)
 		{
 			bus_stop = stop;
+		}
+		else if(lane != null)
+		{
+			lane.occupied = true;
 		}
 		else if(other.tag == "semaforOff")
 		{
@@ -178,6 +187,9 @@ public class Vehicle : MonoBehaviour {
 	{
 		if(bus_stop != null && other.gameObject == bus_stop.gameObject)
 			bus_stop = null;
+		Lane lane = other.GetComponent<Lane>();
+		if(lane != null)
+			lane.occupied = false;
 	}
 
 	/// <summary>

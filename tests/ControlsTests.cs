@@ -140,9 +140,9 @@ public class ControlsTests
 	}
 
 	[Fact]
-	public void CameraButtonCyclesOutsideInteriorTopAndSecondInterior()
+	public void CameraButtonCyclesOutsideInteriorTopAndSecondInteriorWithRainOnARainyRoute()
 	{
-		MainGameplay main = Drive();
+		MainGameplay main = Drive(0, 1);
 		CameraControl cam = main.main_camera;
 		CarCameras bus = main.vehicle.GetComponent<CarCameras>();
 		Do("tap btn_camera");
@@ -168,6 +168,8 @@ public class ControlsTests
 		Assert.Equal(10, cam.eulerAngles.y, 1);
 		Do("tap btn_camera", "touch began 600 300", "touch moved 640 300");
 		Assert.Equal(10, cam.eulerAngles.y, 1);
+		// A sunny route: no rain on the windscreen.
+		Assert.False(Active(Bus + "rain"));
 		Do("touch ended 640 300");
 		Assert.Equal(0, cam.eulerAngles.y, 1);
 	}
@@ -214,7 +216,7 @@ public class ControlsTests
 	}
 
 	[Fact]
-	public void TutorialStepsStatsShowRestartReloadsAndMultiplayerExitAddsXp()
+	public void TutorialStepsStatsShowRestartReloadsAndMultiplayerExitAddsXpAndEndsMultiplayer()
 	{
 		Drive();
 		Do("tap btn_tut_next");
@@ -224,8 +226,9 @@ public class ControlsTests
 		Do("tap btn_pause", "tap btn_restart");
 		Assert.Contains("Loaded level Map0", Do("wait 0.2"));
 		Assert.Equal(1, Level.loadGame);
+		Assert.Contains("join from the menu", Do("multiplayer"));
+		Do("tap btn_pause", "tap btn_mainmenu", "wait 0.2", "multiplayer", "tap route_0_0", "wait 0.2");
 		MainGameplay main = Get<MainGameplay>("MainGameplay");
-		Do("multiplayer");
 		main.xp_points = 300;
 		Do("tap btn_mp_players");
 		Assert.True(Active("players_panel") && Get<UILabel>("player_xp").text == "300 XP");
@@ -235,6 +238,7 @@ public class ControlsTests
 		Assert.Contains("Loaded level MainMenu", printed);
 		Assert.Equal(0, Level.loadGame);
 		Assert.Equal(350, Level.GetTotalXP());
+		Assert.Contains("multiplayer 0", Do("level"));
 	}
 
 	[Fact]

@@ -108,17 +108,16 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void LanguagePopupListsTheKnownLanguagesAndAChoiceSetsIt()
+	public void LanguagePopupListsTheShippedLanguagesAndAChoiceOfOneSetsIt()
 	{
-		// A second language, as a fuller Localization file would have.
-		Host.RegisterResource("Localization", new TextAsset("KEY,English,Deutsch\nMenu_Play,Play,Spielen"));
 		Game.Start();
 		UIPopupList list = Get<UIPopupList>("language");
-		Assert.Equal(new[] { "English", "Deutsch" }, list.items);
+		Assert.Equal(new[] { "English", "Romana" }, list.items);
 		Assert.Equal("English", list.value);
-		Do("choose language Deutsch");
-		Assert.Equal("Deutsch", Localization.language);
-		Host.RegisterResource("Localization", null);
+		Assert.Contains("offers no Deutsch", Do("choose language Deutsch"));
+		Assert.Equal("English", Localization.language);
+		Do("choose language Romana");
+		Assert.Equal("Romana", Localization.language);
 	}
 
 	[Fact]

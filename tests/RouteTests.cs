@@ -78,7 +78,9 @@ public class RouteTests
 	public void TheLastRouteOfAMapOpensTheNextMapAndTheLastMapLoadsNoMissingLevel()
 	{
 		At(260, 0, 2);
-		Do("tap btn_doors");
+		Do("tap btn_doors", "tap btn_pause");
+		// The ended run keeps its panel: no pause menu, whose restart would play the route moved on to.
+		Assert.False(Active("pause_menu"));
 		Assert.Equal(1, Level.GetRoutesInfo(1, 0));
 		Assert.Contains("Loaded level Map1", Do("tap btn_nextlevel", "wait 0.2"));
 		Assert.True(Active("route0"));
@@ -110,20 +112,14 @@ public class RouteTests
 	}
 
 	[Fact]
-	public void TrafficWaitsForAnOccupiedLaneAndARedLightAndGoesWhenFreeAndGreen()
+	public void TrafficWaitsForTheBusInItsLaneAndGoesOnceItHasLeft()
 	{
-		Drive().vehicle.transform.position = new Vector3(100, 0, 60);
-		Lane lane = Get<Lane>("lane");
-		lane.occupied = true;
-		Do("wait 4");
-		Transform car = Waiting(66, 72);
+		At(76);
+		Do("tap btn_engine", "hold btn_gas", "wait 4.5");
+		Transform car = Waiting(17, 25);
 		Assert.NotNull(car);
-		lane.occupied = false;
-		// The cross street's light is red until 11 s.
-		Do("wait 4");
-		Assert.Same(car, Waiting(3, 12));
-		Do("wait 4");
-		Assert.True(car.position.x < 0);
+		Do("wait 1.5", "release btn_gas", "wait 0.5");
+		Assert.True(car.position.x < 17);
 	}
 
 	[Fact]

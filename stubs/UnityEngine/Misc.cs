@@ -131,7 +131,7 @@ namespace UnityEngine
 		// A host-registered asset, else a text file under the output folder Resources/ as a TextAsset.
 		public static Object Load(string path)
 		{
-			if (Host.resources.TryGetValue(path, out var o) && o != null) return o;
+			if (Host.resources.TryGetValue(path, out var o)) return o;
 			string full = Path.Combine(AppContext.BaseDirectory, "Resources", path), dir = Path.GetDirectoryName(full);
 			if (!Directory.Exists(dir)) return null;
 			foreach (string f in Directory.GetFiles(dir, Path.GetFileName(full) + ".*"))
