@@ -134,8 +134,9 @@ static class Levels
 		city.spawn_maxDist = 90;
 		DrawWaypoints loop0 = Path("traffic_loop0", c, Line(20, true, P(0, -40), P(0, 300), P(-40, 300), P(-40, -40))).AddComponent<DrawWaypoints>();
 		loop0.closed = true;
+		loop0.max_cars = 4;
 		DrawWaypoints loop1 = Path("traffic_loop1", c, Line(20, false, P(150, 102), P(-150, 102))).AddComponent<DrawWaypoints>();
-		loop1.max_cars = 2;
+		loop1.max_cars = 3;
 		city.waypoints = new[] { loop0, loop1 };
 		// Loop 0's cars blink before turning left into the main road behind the start.
 		Trigger("blink_left", c, P(-14, -40), 3, 4, "traffic_blinkL");

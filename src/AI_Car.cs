@@ -79,6 +79,7 @@ public class AI_Car : MonoBehaviour {
 	public bool highway;
 	public bool hw_speed_set;
 	private float maxSpeed_toSet = 12f;
+	private bool center_lowered;
 	
 	// Use this for initialization
 	void Start () 
@@ -90,7 +91,9 @@ public class AI_Car : MonoBehaviour {
 	
 	public void Initiate(AI_Traffic m_trafficScript, bool m_closed, Transform[] m_waypoints, int m_currentWaypoint, Transform m_player, bool m_highway, bool m_lightsOn)
 	{
-		rigidbody.centerOfMass = new Vector3(rigidbody.centerOfMass.x, rigidbody.centerOfMass.y - 0.4f, rigidbody.centerOfMass.z);
+		if(!center_lowered)
+			rigidbody.centerOfMass = new Vector3(rigidbody.centerOfMass.x, rigidbody.centerOfMass.y - 0.4f, rigidbody.centerOfMass.z);
+		center_lowered = true;
 		rigidbody.velocity = Vector3.zero;
 		rigidbody.angularVelocity = Vector3.zero;
 		crashed = false;
@@ -394,7 +397,7 @@ public class AI_Car : MonoBehaviour {
 			if(rigidbody.velocity.magnitude >= maxSpeed_toSet)
 			{
 				Vector3 normalizedV = rigidbody.velocity.normalized;
-				maxSpeed_toSet = 12f - Mathf.Abs(inputSteer * 12f / 10f * 2.5f);
+				maxSpeed_toSet = (highway ? 17f : 12f) - Mathf.Abs(inputSteer * 12f / 10f * 2.5f);
 				float lerpSpeed = 0.5f;
 				if(maxSpeed_toSet > 0)
 				{

@@ -50,7 +50,7 @@ public class AI_Traffic : MonoBehaviour
 		main_menu = mm;
 		headlights_on = lights_on;
 		
-		if(highway)
+		if(hw)
 		{
 			minimumDistance = 200f;
 			maximumDistance = 350f;
@@ -76,7 +76,7 @@ public class AI_Traffic : MonoBehaviour
 		main_menu = mm;
 		headlights_on = lights_on;
 
-		if(highway)
+		if(hw)
 		{
 			minimumDistance = 200f;
 			maximumDistance = 350f;
@@ -116,7 +116,7 @@ public class AI_Traffic : MonoBehaviour
 	
 	private void SpawnAroundPlayer()
 	{
-		for(int i=0; i<waypoints.Length && totalCars <= maxCars; i++)
+		for(int i=0; i<waypoints.Length && totalCars < maxCars; i++)
 		{
 			Transform cWaypoint = waypoints[i];
 			int cWaypoint_Next = i+1 <= waypoints.Length-1 ? i+1 : 0;
@@ -152,9 +152,9 @@ public class AI_Traffic : MonoBehaviour
 	{
 		while(go && !MainGameplay.paused)
 		{
-			if(totalCars<=maxCars && go)
+			if(totalCars<maxCars && go)
 			{
-				for(int i=0; i<waypoints.Length && totalCars<=maxCars; i++)
+				for(int i=0; i<waypoints.Length && totalCars<maxCars; i++)
 				{
 					Transform cWaypoint = waypoints[i];
 					int cWaypoint_Next = i+1 <= waypoints.Length-1 ? i+1 : 0;

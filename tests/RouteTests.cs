@@ -109,6 +109,29 @@ public class RouteTests
 		bus.position = new Vector3(900, 0, 900);
 		Do("wait 4");
 		Assert.Empty(Cars());
+		// Cars taken from the pool again sit as low as new ones.
+		bus.position = Vector3.zero;
+		Do("wait 6");
+		foreach (Rigidbody r in Obj("pool_Traffic").GetComponentsInChildren<Rigidbody>(true))
+			Assert.Equal(-0.4f, r.centerOfMass.y, 3);
+	}
+
+	[Fact]
+	public void AHighwayCarKeepsItsHigherSpeed()
+	{
+		Drive();
+		foreach (Transform c in Cars())
+			c.GetComponent<AI_Car>().highway = true;
+		Do("wait 3");
+		float fastest = 0;
+		for (int i = 0; i < 8; i++)
+		{
+			Do("wait 0.25");
+			foreach (Transform c in Cars())
+				fastest = Mathf.Max(fastest, c.rigidbody.velocity.magnitude);
+		}
+		// Here a car held to the city cap of 12 runs at about 21.6, one held to the highway cap of 17 at about 30.6.
+		Assert.InRange(fastest, 25, 31);
 	}
 
 	[Fact]
