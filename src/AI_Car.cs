@@ -473,8 +473,7 @@ public class AI_Car : MonoBehaviour {
 	
 	private void NavigateTowardsWaypoint()
 	{
-		Vector3 relativeWayPosition;
-		relativeWayPosition = new Vector3();
+		Vector3 relativeWayPosition = new Vector3();
 		
 		if(waypoints != null && currentWaypoint < waypoints.Length)
 		{
