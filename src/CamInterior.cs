@@ -64,20 +64,19 @@ public class CamInterior : MonoBehaviour {
 		// Offsets add to the target's angles, so the view turns with the vehicle. The camera sits
 		// exactly on the target.
 		transform.localEulerAngles = new Vector3(y + target.eulerAngles.x, x + target.eulerAngles.y, target.eulerAngles.z);
-		Vector3 pos = new Vector3(target.position.x, target.position.y , target.position.z);
-		transform.position = pos;
+		transform.position = target.position;
 		
 	}
 	
 	
 	
-	static float ClampAngle (float yawAngle, float min, float max) 
+	static float ClampAngle (float angle, float min, float max) 
 	{
-		if (yawAngle < -360F) 
-			yawAngle += 360F;
-		if (yawAngle > 360F)
-			yawAngle -= 360F;
+		if (angle < -360F) 
+			angle += 360F;
+		if (angle > 360F)
+			angle -= 360F;
 
-		return Mathf.Clamp (yawAngle, min, max);
+		return Mathf.Clamp (angle, min, max);
 	}
 }
